@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class PreserveOnReload : MonoBehaviour
+{
+	public virtual void Awake()
+	{
+		DontDestroyOnLoad(this);
+	}
+
+	public virtual void Main()
+	{
+	}
+}

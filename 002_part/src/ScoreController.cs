@@ -1,0 +1,118 @@
+using UnityEngine;
+
+public class ScoreController : MonoBehaviour
+{
+	public struct ExplosionData
+	{
+		public Vector3 position;
+
+		public float score;
+	}
+
+	public float totalScore;
+
+	public float conditionCounter;
+
+	private bool isHeadsetConnected;
+
+	private bool isGameStarted;
+
+	private bool isGamePaused;
+
+	private bool isGameFinished;
+
+	private FireworksController.GameTypes gameType;
+
+	private void Update()
+	{
+		if (isGameStarted && !isGamePaused && isHeadsetConnected && !isGameFinished)
+		{
+			if (gameType == FireworksController.GameTypes.ThirtySeconds)
+			{
+				conditionCounter -= Time.deltaTime;
+			}
+			bool flag = false;
+			switch (gameType)
+			{
+			case FireworksController.GameTypes.ThirtySeconds:
+				flag = conditionCounter <= 0f;
+				break;
+			case FireworksController.GameTypes.TenExplosions:
+				flag = conditionCounter <= 0f;
+				break;
+			}
+			if (flag)
+			{
+				GameHelper.SendMessageToAll("OnGameFinished", null, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+	}
+
+	private void OnExplode(FireworksController.FireworksData d)
+	{
+		if (gameType == FireworksController.GameTypes.TenExplosions)
+		{
+			conditionCounter -= 1f;
+		}
+		float num = (int)((d.zone + 0.1f) * d.intensity * 100f) * 10;
+		totalScore += num;
+		ExplosionData data;
+		data.score = num;
+		data.position = d.trail.transform.position;
+		SendMessage("OnDisplayExplosionScore", data, SendMessageOptions.DontRequireReceiver);
+	}
+
+	private void OnHeadsetConnected(string portName)
+	{
+		ResetGame();
+		isHeadsetConnected = true;
+	}
+
+	private void OnHeadsetDisconnected()
+	{
+		isHeadsetConnected = false;
+	}
+
+	private void OnRequestGameStart(FireworksController.GameTypes g)
+	{
+		ResetGame();
+		FireworksController.GameTypes gameTypes = g;
+		switch (gameTypes)
+		{
+		case FireworksController.GameTypes.ThirtySeconds:
+			conditionCounter = 30f;
+			break;
+		case FireworksController.GameTypes.TenExplosions:
+			conditionCounter = 10f;
+			break;
+		}
+	}
+
+	private void OnGameStart(FireworksController.GameTypes g)
+	{
+		isGameStarted = true;
+		isGamePaused = false;
+		isGameFinished = false;
+		gameType = g;
+	}
+
+	private void OnGameTogglePause()
+	{
+		isGamePaused = !isGamePaused;
+	}
+
+	private void OnGameFinished()
+	{
+		isGameFinished = true;
+	}
+
+	private void OnRequestGameQuit()
+	{
+		isGameStarted = false;
+	}
+
+	private void ResetGame()
+	{
+		totalScore = 0f;
+	}
+}
