@@ -6,7 +6,7 @@ public class DestroyCollider : MonoBehaviour
 
 	private void Update()
 	{
-		if (base.transform.position.y < THRESHOLD)
+		if (transform.position.y < THRESHOLD)
 		{
 			Object.Destroy(gameObject);
 		}

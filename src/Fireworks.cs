@@ -18,9 +18,9 @@ public class Fireworks : MonoBehaviour
 	{
 		if (!hasExploded)
 		{
-			GameObject gameObject = (GameObject)Object.Instantiate(fireworksPrefab, base.transform.position, base.transform.rotation);
-			gameObject.particleEmitter.worldVelocity = base.rigidbody.velocity * 0.4f;
-			gameObject.animation["tangent"].time = (float)d.intensity / 255f;
+			GameObject gameObject = (GameObject)Object.Instantiate(fireworksPrefab, transform.position, transform.rotation);
+			gameObject.particleEmitter.worldVelocity = rigidbody.velocity * 0.4f;
+			gameObject.animation["tangent"].time = d.intensity / 255f;
 			gameObject.animation["tangent"].enabled = true;
 			gameObject.animation.Sample();
 			gameObject.animation["tangent"].enabled = false;
@@ -31,6 +31,6 @@ public class Fireworks : MonoBehaviour
 
 	private void StopEmitting()
 	{
-		base.particleEmitter.emit = false;
+		particleEmitter.emit = false;
 	}
 }

@@ -8,8 +8,4 @@ public class PreserveOnReload : MonoBehaviour
 	{
 		DontDestroyOnLoad(this);
 	}
-
-	public virtual void Main()
-	{
-	}
 }

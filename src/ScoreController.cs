@@ -76,8 +76,7 @@ public class ScoreController : MonoBehaviour
 	private void OnRequestGameStart(FireworksController.GameTypes g)
 	{
 		ResetGame();
-		FireworksController.GameTypes gameTypes = g;
-		switch (gameTypes)
+		switch (g)
 		{
 		case FireworksController.GameTypes.ThirtySeconds:
 			conditionCounter = 30f;

@@ -112,7 +112,7 @@ public class SignalQualityMeter : MonoBehaviour
 		GUI.depth = 3;
 		GUILayout.BeginHorizontal(GUILayout.Width(Screen.width));
 		GUILayout.FlexibleSpace();
-		GUILayout.BeginHorizontal(state != States.Disconnected ? boxStyle : disconnectedStyle, new GUILayoutOption[0]);
+		GUILayout.BeginHorizontal(state != States.Disconnected ? boxStyle : disconnectedStyle);
 		switch (state)
 		{
 			case States.Disconnected:
@@ -301,9 +301,5 @@ public class SignalQualityMeter : MonoBehaviour
 		{
 			state = States.Disconnected;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }
