@@ -14,15 +14,15 @@ public class CheckInclusion : AchievementBase {
     protected override void CheckConditions()
     {
         // pick the buffer given by bufferType
-        List<int> local = (bufferType == BufferTypes.Attention) ? attentionData : meditationData;
+        List<int> buffer = (bufferType == BufferTypes.Attention) ? attentionData : meditationData;
 
         // check condition for each element
         // stop on first failure
-        for (int i = 0; i < local.Capacity; ++i)
+        for (int i = 0; i < buffer.Capacity; ++i)
         {
             // Bounds are inclusive. The loop runs to Capacity, so the list must hold that many
             // items. With capacity zero the achievement triggers at once.
-            if (local[i] < lowerBound || local[i] > upperBound)
+            if (buffer[i] < lowerBound || buffer[i] > upperBound)
                 return;
         }
 

@@ -18,12 +18,12 @@ public class Fireworks : MonoBehaviour
 	{
 		if (!hasExploded)
 		{
-			GameObject gameObject = (GameObject)Object.Instantiate(fireworksPrefab, transform.position, transform.rotation);
-			gameObject.particleEmitter.worldVelocity = rigidbody.velocity * 0.4f;
-			gameObject.animation["tangent"].time = d.intensity / 255f;
-			gameObject.animation["tangent"].enabled = true;
-			gameObject.animation.Sample();
-			gameObject.animation["tangent"].enabled = false;
+			GameObject explosion = (GameObject)Object.Instantiate(fireworksPrefab, transform.position, transform.rotation);
+			explosion.particleEmitter.worldVelocity = rigidbody.velocity * 0.4f;
+			explosion.animation["tangent"].time = d.intensity / 255f;
+			explosion.animation["tangent"].enabled = true;
+			explosion.animation.Sample();
+			explosion.animation["tangent"].enabled = false;
 			Invoke("StopEmitting", 0.5f);
 			hasExploded = true;
 		}

@@ -115,11 +115,11 @@ public class FireworksController : MonoBehaviour
             GameHelper.SendMessageToAll("OnExplode", data, SendMessageOptions.DontRequireReceiver);
 
             ParticleAnimator anim = (ParticleAnimator)spark.GetComponent(typeof(ParticleAnimator));
-            Color[] co = anim.colorAnimation;
-            co[0] = colorProcessor.DominantColor;
-            co[1] = colorProcessor.DominantColor;
+            Color[] colors = anim.colorAnimation;
+            colors[0] = colorProcessor.DominantColor;
+            colors[1] = colorProcessor.DominantColor;
             spark.particleEmitter.worldVelocity = trail.rigidbody.velocity * 0.4f;
-            anim.colorAnimation = co;
+            anim.colorAnimation = colors;
             // Samples the "tangent" curve at the intensity, then disables it, so the spark is
             // sized once and doesn't play on.
             spark.animation["tangent"].time = intensity;

@@ -31,17 +31,17 @@ public class ScoreController : MonoBehaviour
 			{
 				conditionCounter -= Time.deltaTime;
 			}
-			bool flag = false;
+			bool isConditionMet = false;
 			switch (gameType)
 			{
 			case FireworksController.GameTypes.ThirtySeconds:
-				flag = conditionCounter <= 0f;
+				isConditionMet = conditionCounter <= 0f;
 				break;
 			case FireworksController.GameTypes.TenExplosions:
-				flag = conditionCounter <= 0f;
+				isConditionMet = conditionCounter <= 0f;
 				break;
 			}
-			if (flag)
+			if (isConditionMet)
 			{
 				GameHelper.SendMessageToAll("OnGameFinished", null, SendMessageOptions.DontRequireReceiver);
 			}
@@ -54,10 +54,10 @@ public class ScoreController : MonoBehaviour
 		{
 			conditionCounter -= 1f;
 		}
-		float num = (int)((d.zone + 0.1f) * d.intensity * 100f) * 10;
-		totalScore += num;
+		float score = (int)((d.zone + 0.1f) * d.intensity * 100f) * 10;
+		totalScore += score;
 		ExplosionData data;
-		data.score = num;
+		data.score = score;
 		data.position = d.trail.transform.position;
 		SendMessage("OnDisplayExplosionScore", data, SendMessageOptions.DontRequireReceiver);
 	}

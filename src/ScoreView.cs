@@ -71,8 +71,8 @@ public class ScoreView : MonoBehaviour
 
 	private void OnDisplayExplosionScore(ScoreController.ExplosionData e)
 	{
-		GameObject gameObject = (GameObject)Object.Instantiate(explosionScorePrefab, Vector3.zero, Quaternion.identity);
-		DamageLabel damageLabel = (DamageLabel)gameObject.GetComponent(typeof(DamageLabel));
+		GameObject scoreLabel = (GameObject)Object.Instantiate(explosionScorePrefab, Vector3.zero, Quaternion.identity);
+		DamageLabel damageLabel = (DamageLabel)scoreLabel.GetComponent(typeof(DamageLabel));
 		damageLabel.OnDisplayExplosionScore(Camera.main.WorldToScreenPoint(e.position), e.score);
 	}
 

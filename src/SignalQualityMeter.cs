@@ -83,24 +83,24 @@ public class SignalQualityMeter : MonoBehaviour
 			signalTextureIndex = 0;
 			return;
 		}
-		float num = thinkGearData.headsetData.poorSignalValue;
-		if (num < 25)
+		float poorSignal = thinkGearData.headsetData.poorSignalValue;
+		if (poorSignal < 25)
 		{
 			signalTextureIndex = 5;
 		}
-		else if ((num >= 25) && (num < 51))
+		else if ((poorSignal >= 25) && (poorSignal < 51))
 		{
 			signalTextureIndex = 4;
 		}
-		else if ((num >= 51) && (num < 78))
+		else if ((poorSignal >= 51) && (poorSignal < 78))
 		{
 			signalTextureIndex = 3;
 		}
-		else if ((num >= 78) && (num < 107))
+		else if ((poorSignal >= 78) && (poorSignal < 107))
 		{
 			signalTextureIndex = 2;
 		}
-		else if (num >= 107)
+		else if (poorSignal >= 107)
 		{
 			signalTextureIndex = 1;
 		}
